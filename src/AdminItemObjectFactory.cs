@@ -1,0 +1,11 @@
+using System.Data.SqlClient;
+using System.Web;
+namespace QuadeLor
+{
+    /// <summary>
+    /// Has no members, so it creates no objects.
+    /// </summary>
+    class AdminItemObjectFactory
+    {
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace QuadeLor
+{
+    /// <summary>
+    /// A bank record, with the same layout as Zones. Action selects the operation, and the Name
+    /// fields carry display text.
+    /// </summary>
+    public class Banks
+    {
+        public string Action { get; set; }
+
+        public int BankID { get; set; }
+        public string BankName { get; set; }
+        public int Status { get; set; }
+        public string StatusName { get; set; }
+        public int AddedBy { get; set; }
+        public string AddedOn { get; set; }
+        public int EditedBy { get; set; }
+        public string EditedOn { get; set; }
+        public string SessionID { get; set; }
+        public string AddedByDisplay { get; set; }
+
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace QuadeLor
+{
+    /// <summary>
+    /// A zone record. Action selects the operation; the *Display and StatusName fields hold text
+    /// for display next to the numeric IDs.
+    /// </summary>
+    public class Zones
+    {
+        public string Action { get; set; }
+
+        public int ZoneID { get; set; }
+        public string Zone { get; set; }
+        public int Status { get; set; }
+        public string StatusName { get; set; }        
+        public int AddedBy { get; set; }
+        public string AddedOn { get; set; }
+        public int EditedBy { get; set; }
+        public string EditedOn { get; set; }
+        public string SessionID { get; set; }
+        public string AddedByDisplay { get; set; }
+        
+    }
+}
