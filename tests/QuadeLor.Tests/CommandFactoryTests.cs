@@ -7,6 +7,8 @@ using System.Web;
 using System.Web.Hosting;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace QuadeLor.Tests
 {
     /// <summary>
